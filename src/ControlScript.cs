@@ -377,40 +377,27 @@ public class ControlScript : MonoBehaviour
 				if(!Maze[i, j].flow)
 				{
 					deadend = true;
-					// The else-if chain tests only the first closed in-bounds side; if that
-					// neighbour is unreached this pass adds nothing for the cell, and a later pass
-					// retries.
-					if(!Maze[i, j].north && j < 14)
+					// The else-if chain opens the first closed in-bounds side whose neighbour is
+					// reached; a cell with no reached neighbour waits for a later pass.
+					if(!Maze[i, j].north && j < 14 && Maze[i, j+1].flow)
 					{
-						if(Maze[i, j+1].flow)
-						{
-							Maze[i, j].north = true;
-							Maze[i, j+1].south = true;
-						}
+						Maze[i, j].north = true;
+						Maze[i, j+1].south = true;
 					}
-					else if(!Maze[i, j].south && j > 0)
+					else if(!Maze[i, j].south && j > 0 && Maze[i, j-1].flow)
 					{
-						if(Maze[i, j-1].flow)
-						{
-							Maze[i, j].south = true;
-							Maze[i, j-1].north = true;
-						}
+						Maze[i, j].south = true;
+						Maze[i, j-1].north = true;
 					}
-					else if(!Maze[i, j].east && i < 14)
+					else if(!Maze[i, j].east && i < 14 && Maze[i+1, j].flow)
 					{
-						if(Maze[i+1, j].flow)
-						{
-							Maze[i, j].east = true;
-							Maze[i+1, j].west = true;
-						}
+						Maze[i, j].east = true;
+						Maze[i+1, j].west = true;
 					}
-					else if(!Maze[i, j].west && i > 0)
+					else if(!Maze[i, j].west && i > 0 && Maze[i-1, j].flow)
 					{
-						if(Maze[i-1, j].flow)
-						{
-							Maze[i, j].west = true;
-							Maze[i-1, j].east = true;
-						}
+						Maze[i, j].west = true;
+						Maze[i-1, j].east = true;
 					}
 				}
 			}

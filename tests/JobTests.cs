@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -118,5 +119,52 @@ public class JobTests
 		cs = Maze(0);
 		Assert.Contains(cs.gun1, Host.Objects);
 		Assert.DoesNotContain(cs.gun2, Host.Objects);
+	}
+
+	// The sides in ControlScript.Section's order: north, south, east, west; side ^ 1 is the opposite.
+	static readonly (string wall, int di, int dj)[] Sides = { ("NorthWall", 0, 1), ("SouthWall", 0, -1), ("EastWall", 1, 0), ("WestWall", -1, 0) };
+
+	static bool Open(ControlScript.Section s, int side) => side switch { 0 => s.north, 1 => s.south, 2 => s.east, _ => s.west };
+
+	[Fact]
+	public void MazeIsBuiltWholeAndReachableFromTheStart()
+	{
+		Load(1, 0);
+		Host.Step();
+		Assert.Equal(new[] { "LOADING..." }, Host.Gui);
+		var cs = Built();
+		var m = cs.Maze;
+		var spawns = GameObject.FindGameObjectsWithTag("Respawn").Select(s => s.transform.position).ToList();
+		var reached = new HashSet<(int, int)> { (0, 0) };
+		var todo = new Stack<(int i, int j)>(reached);
+		while (todo.Count > 0)
+		{
+			var (i, j) = todo.Pop();
+			for (int k = 0; k < 4; ++k)
+				if (Open(m[i, j], k) && !(i == 14 && j == 14 && k == 2) && reached.Add((i + Sides[k].di, j + Sides[k].dj)))
+					todo.Push((i + Sides[k].di, j + Sides[k].dj));
+		}
+		Assert.Equal(225, reached.Count);
+		for (int i = 0; i < 15; ++i)
+			for (int j = 0; j < 15; ++j)
+			{
+				Assert.True(m[i, j].built);
+				Assert.Equal(new Vector3(i * 40, 0, j * 40), m[i, j].parts.transform.position);
+				var walls = Enumerable.Range(0, m[i, j].parts.transform.childCount).Select(c => m[i, j].parts.transform.GetChild(c).tag).ToList();
+				for (int k = 0; k < 4; ++k)
+				{
+					var (wall, di, dj) = Sides[k];
+					Assert.Equal(!Open(m[i, j], k), walls.Contains(wall));
+					if (!Open(m[i, j], k))
+						continue;
+					Assert.Contains(new Vector3(i * 40 + di * 10, 2, j * 40 + dj * 10), spawns);
+					if (!(i == 14 && j == 14 && k == 2))
+						Assert.True(Open(m[i + di, j + dj], k ^ 1));
+				}
+			}
+		Assert.Equal("part1", m[0, 0].parts.name);
+		Assert.True(m[14, 14].east);
+		Assert.Equal(new Vector3(0, 1.01f, 0), cs.player.position);
+		Assert.True(cs.flashlight.enabled && cs.nearby.enabled);
 	}
 }
