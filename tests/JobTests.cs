@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,12 @@ public class JobTests
 		cs.spawnchance = int.MaxValue;
 		return cs;
 	}
+
+	// A copy of a prefab this far straight ahead of the player (behind when negative).
+	static GameObject Place(GameObject prefab, ControlScript cs, float ahead) =>
+		(GameObject)Object.Instantiate(prefab, cs.player.position + cs.player.forward * ahead, Quaternion.identity);
+
+	static float Alpha(GameObject phantom) => phantom.transform.Find("wraith").Find("Cube").renderer.material.color.a;
 
 	static ControlScript Maze(int usevr = 0)
 	{
@@ -166,5 +173,221 @@ public class JobTests
 		Assert.True(m[14, 14].east);
 		Assert.Equal(new Vector3(0, 1.01f, 0), cs.player.position);
 		Assert.True(cs.flashlight.enabled && cs.nearby.enabled);
+	}
+
+	[Fact]
+	public void WalkingDimsTheLightRaisesTheMusicAndPlaysFootsteps()
+	{
+		var cs = Maze();
+		cs.player.position = new Vector3(0, 1.01f, 200);
+		Steps(5);
+		float d = Vector3.Distance(cs.player.position, new Vector3(0, 0, 0));
+		cs.player.position = new Vector3(0, 1.01f, 100);
+		Steps(5);
+		Assert.Equal(d, cs.maxdist);
+		Assert.Equal(1 - d / 800, cs.flashlight.intensity, 5);
+		Assert.Equal(0.03125f - d / 8000, RenderSettings.ambientLight.r, 5);
+		Assert.Equal(0.03125f - d / 8000, cs.cam.backgroundColor.r, 5);
+		Assert.Equal(d / 400, cs.audio.volume, 5);
+		Assert.Equal(cs.player.position, cs.fogcloud.transform.position);
+		int time = cs.totaltime;
+		Host.Played.Clear();
+		Host.Axes["Vertical"] = 1;
+		Steps(40);
+		Assert.Equal(2, Host.Played.Count(p => p == "footstep"));
+		Assert.InRange(cs.footstep.pitch, 1.5f, 2);
+		Assert.Equal(time + 40, cs.totaltime);
+	}
+
+	[Fact]
+	public void PhantomsSpawnOutOfSightAtTheNearestPointAndNotAfterTheWraithIsShot()
+	{
+		var cs = Maze();
+		cs.maxdist = 539;
+		for (int tries = 0; tries < 200 && Live<ShadowScript>() == null && cs.dactive == null; ++tries)
+		{
+			Host.Played.Clear();
+			cs.spawnchance = 1;
+			Host.Step();
+		}
+		Assert.InRange(cs.spawnchance, 100, 299);
+		var phantom = (Component)Live<ShadowScript>() ?? cs.dactive;
+		var point = GameObject.FindGameObjectsWithTag("Respawn").Where(s => !s.renderer.isVisible && Vector3.Distance(s.transform.position, cs.player.position) > 8)
+			.OrderBy(s => Vector3.Distance(s.transform.position, cs.player.position)).First();
+		Assert.Equal(point.transform.position, phantom.transform.position);
+		Assert.Contains("poof", Host.Played);
+		Assert.Contains(Host.Played, p => p.StartsWith("phantom"));
+		cs.wraithshot = 3000;
+		cs.spawnchance = 1;
+		Steps(10);
+		Assert.Equal(1, cs.spawnchance);
+		Assert.Equal(2990, cs.wraithshot);
+	}
+
+	[Fact]
+	public void SpawnPointChoiceSkipsNearPointsAndPointsInViewUntilLateOrShot()
+	{
+		var cs = Maze();
+		foreach (var s in GameObject.FindGameObjectsWithTag("Respawn"))
+			s.SetActive(false);
+		Place(cs.spawnpoint, cs, 5);
+		var ahead = Place(cs.spawnpoint, cs, 12).transform.position;
+		var behind = Place(cs.spawnpoint, cs, -20).transform.position;
+		Host.Step();
+		var nearest = typeof(ControlScript).GetMethod("FindNearestSpawn", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.Equal(behind, nearest.Invoke(cs, null));
+		cs.maxdist = 540;
+		Assert.Equal(ahead, nearest.Invoke(cs, null));
+		cs.maxdist = 100;
+		cs.firedbullet = true;
+		Assert.Equal(ahead, nearest.Invoke(cs, null));
+	}
+
+	[Fact]
+	public void ShadowsDriftFadeOnceSeenOrFarAndVanishOnTouch()
+	{
+		var cs = Maze();
+		var seen = Place(cs.shadow, cs, 5);
+		var near = Place(cs.shadow, cs, -5);
+		var far = Place(cs.shadow, cs, -30);
+		Host.Played.Clear();
+		Host.Step();
+		Assert.Contains("surprise", Host.Played);
+		Assert.True(seen.GetComponent<ShadowScript>().decay && far.GetComponent<ShadowScript>().decay);
+		Assert.False(near.GetComponent<ShadowScript>().decay);
+		Steps(25);
+		Assert.Equal(1, Alpha(seen));
+		Steps(10);
+		Assert.Equal(0.95f, Alpha(seen), 4);
+		Assert.Equal(1, Alpha(near));
+		Assert.Equal(1, Alpha(cs.shadow));
+		float before = Vector3.Distance(near.transform.position, cs.player.position);
+		Host.Step();
+		Assert.Equal(0.08f, before - Vector3.Distance(near.transform.position, cs.player.position), 2);
+		Steps(29);
+		Assert.DoesNotContain(near, Host.Objects);
+		Assert.DoesNotContain(seen, Host.Objects);
+		Assert.Equal(2, Host.Played.Count(p => p == "poof"));
+		Steps(200);
+		Assert.DoesNotContain(far, Host.Objects);
+		Assert.Null(Live<PoofScript>());
+	}
+
+	[Fact]
+	public void TheWraithChasesFasterOnceSeenAndKillsFromBehindOrInFront()
+	{
+		var cs = Maze();
+		cs.dactive = Place(cs.death, cs, -5).GetComponent<DeathScript>();
+		Steps(30);
+		Assert.True(cs.gameover && cs.frombehind);
+		Assert.Contains(Host.Gui, g => g.StartsWith("You were killed from behind..."));
+		Steps(110);
+		Assert.Null(cs.dactive);
+		Assert.Null(Live<DeathScript>());
+		cs = Maze();
+		var wraith = cs.dactive = Place(cs.death, cs, 6).GetComponent<DeathScript>();
+		Host.Step();
+		Assert.Contains("phantom6", Host.Played);
+		Assert.Contains("surprise", Host.Played);
+		float before = Vector3.Distance(wraith.transform.position, cs.player.position);
+		Host.Step();
+		Assert.Equal(0.16f, before - Vector3.Distance(wraith.transform.position, cs.player.position), 2);
+		Steps(30);
+		Assert.True(cs.gameover && !cs.frombehind);
+		Assert.Contains(Host.Gui, g => g.StartsWith("You are dead..."));
+	}
+
+	[Fact]
+	public void TheSingleShotStopsAWraithInViewUnlessAWallIsInFront()
+	{
+		var cs = Maze();
+		var wraith = cs.dactive = Place(cs.death, cs, 6).GetComponent<DeathScript>();
+		Host.Step();
+		Host.Played.Clear();
+		Host.Down.Add("Fire");
+		Host.Step();
+		Assert.Equal(new[] { "gunshot", "gun1 flash", "gun1 smoke", "phantom7" }, Host.Played);
+		Assert.True(wraith.decay);
+		Assert.Equal(2, cs.nearby.intensity);
+		Steps(3);
+		Assert.Equal(2, cs.nearby.intensity);
+		Host.Step();
+		Assert.Equal(0.05f, cs.nearby.intensity);
+		Assert.Equal(2996, cs.wraithshot);
+		Assert.Equal(0.004f, cs.uhoh.volume, 5);
+		Host.Down.Add("Fire");
+		Host.Step();
+		Assert.Contains("empty", Host.Played);
+		cs = Maze(1);
+		cs.player.Rotate(new Vector3(0, 180, 0));
+		wraith = cs.dactive = Place(cs.death, cs, 22).GetComponent<DeathScript>();
+		Host.Step();
+		Host.Played.Clear();
+		Host.Down.Add("Fire");
+		Host.Step();
+		Assert.Equal(new[] { "gunshot", "gun2 flash", "gun2 smoke" }, Host.Played);
+		Assert.False(wraith.decay);
+		Assert.Equal(0, cs.wraithshot);
+	}
+
+	[Fact]
+	public void TheMapShowsOnlyAfterTheShotAtTheViewsAnchorWithThePlayersCell()
+	{
+		var cs = Maze();
+		Host.Held.Add("Coordinates");
+		Host.Step();
+		Assert.Equal(new Vector3(0, -100, 0), cs.map.position);
+		cs.player.position = new Vector3(120, 1.01f, 200);
+		Host.Down.Add("Fire");
+		Host.Step();
+		Assert.Equal(cs.mapanchor1.position, cs.map.position);
+		Assert.Equal(cs.mapanchor1.rotation, cs.map.rotation);
+		Assert.Equal(-0.4f, cs.mappos.localPosition.x, 4);
+		Assert.Equal(-0.2f, cs.mappos.localPosition.y, 4);
+		Host.Held.Clear();
+		Host.Step();
+		Assert.Equal(new Vector3(0, -100, 0), cs.map.position);
+	}
+
+	[Fact]
+	public void TheExitGlowsNearbyAndWinsWithinFourUnits()
+	{
+		var cs = Maze();
+		cs.player.position = new Vector3(580, 1.01f, 560);
+		Steps(5);
+		Assert.True(cs.glowy.enabled);
+		Assert.Equal((24 - Vector3.Distance(cs.player.position, new Vector3(600, 0, 560))) / 16, cs.glowy.glowIntensity, 5);
+		cs.player.position = new Vector3(650, 1.01f, 560);
+		Steps(5);
+		Assert.False(cs.glowy.enabled);
+		cs.player.position = new Vector3(597, 1.01f, 560);
+		Steps(5);
+		Assert.True(cs.gameover && cs.youwin);
+		Assert.Contains(Host.Gui, g => g.StartsWith("You win!"));
+	}
+
+	[Fact]
+	public void TheEndScreenShowsTheTimeThenPlayAgainAndQuit()
+	{
+		var cs = Maze(1);
+		cs.player.position = new Vector3(600, 1.01f, 560);
+		Steps(5);
+		cs.totaltime = 4567;
+		Host.Step();
+		Assert.Equal(2, Host.Gui.Count(g => g == "You win!\n\nYour total time is\n1 min 31 sec."));
+		Assert.DoesNotContain("[Play Again]", Host.Gui);
+		Steps(125);
+		Assert.Contains("[Play Again]", Host.Gui);
+		Assert.Contains("[Quit]", Host.Gui);
+		Click("Quit");
+		Assert.True(Host.Quit);
+		Host.Quit = false;
+		Host.Down.Add("escape");
+		Host.Step();
+		Assert.True(Host.Quit);
+		Click("Play Again");
+		Host.Step();
+		var swing = Live<SwingScript>();
+		Assert.True(swing.ocl.enabled && !swing.cam.enabled);
 	}
 }

@@ -19,7 +19,7 @@ namespace UnityEngine
 		public const float FixedStep = 0.02f;
 		public static Action[] Levels;
 		public static readonly List<GameObject> Objects = new List<GameObject>();
-		public static int Frame;
+		internal static int Frame;
 		public static bool Quit;
 		internal static int? level;
 		internal static readonly List<GameObject> destroyed = new List<GameObject>();

@@ -33,7 +33,7 @@ namespace UnityEngine
 				k.gameObject = to;
 				to.components.Add(k);
 				if (k is Renderer r && r.material != null)
-					r.material = new Material { name = r.material.name, color = r.material.color };
+					r.material = new Material { color = r.material.color };
 				if (k is ParticleSystem p && p.playOnAwake)
 					p.Play();
 			}

@@ -78,16 +78,11 @@ namespace UnityEngine
 		}
 	}
 
+	// Where a GUI control would be drawn; nothing is drawn.
 	public struct Rect
 	{
-		public float x, y, width, height;
-
 		public Rect(float x, float y, float width, float height)
 		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
 		}
 	}
 
