@@ -72,9 +72,6 @@ static class Program
 				case "look":
 					Look(player);
 					break;
-				default:
-					Console.WriteLine("commands: wait N, click CAPTION, press BUTTON, hold BUTTON N, key NAME, mouse N, walk N, turn DEGREES, goto X Z, look");
-					break;
 			}
 			string now = string.Join("\n", Host.Gui);
 			if (now != screen)

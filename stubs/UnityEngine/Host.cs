@@ -16,7 +16,7 @@ namespace UnityEngine
 			public int frame;
 		}
 
-		public const float FixedStep = 0.02f;
+		internal const float FixedStep = 0.02f;
 		public static Action[] Levels;
 		public static readonly List<GameObject> Objects = new List<GameObject>();
 		internal static int Frame;
