@@ -96,7 +96,7 @@ public class ControlScript : MonoBehaviour
 		if(closestone != null)
 			return closestone.transform.position;
 		else
-			return new Vector3(-10.0f, -10.0f, -10.0f);
+			return new Vector3(-25.0f, -10.0f, -10.0f);
 	}
 	
 	/// <summary>

@@ -173,14 +173,14 @@ public class SwingScript : MonoBehaviour {
 		
 		transform.Rotate(new Vector3(0, swingamt, 0));
 		
-		if (transform.rotation.y < 90) {
-			if (transform.rotation.y >= 0) {
+		if (transform.eulerAngles.y < 90) {
+			if (transform.eulerAngles.y >= 0) {
 				if (!swingleft) {
 					swingleft = true;
 				}
 			}
 		}
-		if (transform.rotation.y >= 90 || transform.rotation.y < 0) {
+		if (transform.eulerAngles.y >= 90 || transform.eulerAngles.y < 0) {
 			if (swingleft) {
 				swingleft = false;
 			}

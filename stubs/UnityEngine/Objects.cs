@@ -1,5 +1,6 @@
 // Stand-in for Unity's object model (the engine is not rebuilt here): objects, components, behaviours
 // and the transform hierarchy, with the members that the scripts and the host call.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -130,6 +131,20 @@ namespace UnityEngine
 			get => parent == null ? localRotation : parent.rotation * localRotation;
 			set => localRotation = parent == null ? value : Inverse(parent.rotation) * value;
 		}
+
+		// Degrees in [0, 360), in Unity's order: z first, then x, then y.
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				var q = rotation;
+				return new Vector3(Degrees(MathF.Asin(Math.Clamp(2 * (q.w * q.x - q.y * q.z), -1, 1))),
+					Degrees(MathF.Atan2(2 * (q.w * q.y + q.x * q.z), 1 - 2 * (q.x * q.x + q.y * q.y))),
+					Degrees(MathF.Atan2(2 * (q.w * q.z + q.x * q.y), 1 - 2 * (q.x * q.x + q.z * q.z))));
+			}
+		}
+
+		static float Degrees(float radians) => (radians * 180 / MathF.PI + 360) % 360;
 
 		public Vector3 forward => rotation * Vector3.forward;
 		public int childCount => children.Count;
