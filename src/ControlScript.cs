@@ -778,9 +778,9 @@ public class ControlScript : MonoBehaviour
 						{
 							if(whichspawn < maxdist*3/40 && dactive == null)
 							{
-								GameObject dvar = Instantiate(death, spawnpoint, Quaternion.identity) as GameObject;
+								GameObject newdeath = Instantiate(death, spawnpoint, Quaternion.identity) as GameObject;
 								Instantiate(poof, spawnpoint, Quaternion.identity);
-								dactive = dvar.GetComponent<DeathScript>();
+								dactive = newdeath.GetComponent<DeathScript>();
 							}
 							else
 							{

@@ -19,7 +19,7 @@ public class SwingScript : MonoBehaviour {
 		GUI.skin = gooey;
 		// Snapshot of the toggle before the GUI runs, so the cameras are swapped only on the frame
 		// the choice changes.
-		bool temp = usevr;
+		bool wasvr = usevr;
 
 		if (fadein) {
 			bool option1;
@@ -114,7 +114,7 @@ public class SwingScript : MonoBehaviour {
 
 				// Only one camera setup is active at a time: the single camera for normal view, or
 				// the controller with both eye cameras for the headset.
-				if (usevr != temp) {
+				if (usevr != wasvr) {
 					if (usevr)
 					{
 						cam.enabled = false;
