@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game (../shared/JOBS.md), driving the scenes as the example builds them. The
+/// One test a job of the game, driving the scenes as the example builds them. The
 /// host is static, so all tests stay in this one class and run one after another.
 /// </summary>
 public class JobTests
